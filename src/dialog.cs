@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class dialog : MonoBehaviour
+{
+	public bool Status()
+	{
+		return(gameObject.activeSelf);
+	}
+}

@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.Win32;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// the scripts share globals, PlayerPrefs and the scene
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class JobTests
+{
+	static String sServer;
+
+	// each test starts from a new scene, built as the start builds it, in Finnish with no licence
+	public JobTests()
+	{
+		globals.iSettingsLanguage = 1;
+		globals.iProgramState = 0;
+		globals.bBuyDelay = false;
+		globals.bLicOk = false;
+		globals.sSettingsLicCode = "";
+		globals.sReporting = "";
+		PlayerPrefs.SetString("lictype", "");
+		Scene.Build();
+	}
+
+	// the server stand-in on a free port, and the setting that points the requests at it or at nothing
+	static void Server(bool bOn)
+	{
+		if(null == sServer)
+		{
+			TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+			tcp.Start();
+			int iPort = ((IPEndPoint)tcp.LocalEndpoint).Port;
+			tcp.Stop();
+			server.Start(iPort);
+			sServer = "http://127.0.0.1:" + iPort;
+		}
+		Environment.SetEnvironmentVariable("BREAKPRO_SERVER", bOn ? sServer : null);
+	}
+
+	[Fact]
+	public void ScreensShowTheChosenLanguageAndFollowAChange()
+	{
+		Engine.Frame(0.02f);
+		Assert.Equal("Ohje", Scene.Get<translatorMenu>().txtHelp.text);
+		Assert.Equal("Nähdään pian!", Scene.Get<translator_bg>().txtEndText.text);
+
+		globals.iSettingsLanguage = 3;
+		Engine.Frame(0.02f);
+		Assert.Equal("Hjälp", Scene.Get<translatorMenu>().txtHelp.text);
+		Assert.Equal("Skjut upp påminnelsen", Scene.Get<translatorTiming>().txtDelay.text);
+		Assert.Equal("Vi ses snart!", Scene.Get<translator_bg>().txtEndText.text);
+		Assert.Equal("Välj avdelning", Scene.Get<translator_departments>().txtTopic.text);
+		Assert.Equal("Avsluta", Scene.Get<translator_dialog>().txtForward.text);
+	}
+
+	[Fact]
+	public void TermsPageLoadsTheTermsDocumentsOfEachLanguage()
+	{
+		translatorTerms page = Scene.Get<translatorTerms>();
+		foreach(var lang in new[] { (1, "Käyttöehdot", "käyttöehdot", "tietosuojaseloste"), (2, "Terms of use", "terms of use", "privacy policy"), (3, "Användarvillkor", "användarvillkor", "dataskyddsbeskrivning") })
+		{
+			globals.iSettingsLanguage = lang.Item1;
+			Engine.Frame(0.02f);
+			Assert.Equal(lang.Item2, page.txtTermsHeadlineL.text);
+			Assert.StartsWith("BREAK PRO – " + lang.Item3, page.txtTerms1.text);
+			Assert.StartsWith("BREAK PRO – " + lang.Item3, page.txtTerms1P.text);
+			Assert.StartsWith("BREAK PRO – " + lang.Item4, page.txtTerms2.text);
+			Assert.StartsWith("BREAK PRO – " + lang.Item4, page.txtTerms2P.text);
+		}
+	}
+
+	[Fact]
+	public void BuyPageFollowsTheLicenceTypeAndTheWait()
+	{
+		PlayerPrefs.SetString("lictype", "company");
+		Engine.Frame(0.02f);
+		Assert.False(globals.bStandalone);
+		Assert.Equal("BREAK PRO -palvelu on päättynyt. Ota yhteyttä yrityksesi yhteyshenkilöön.", Scene.Get<translator_buy>().txtBuyTermsP.text);
+		Assert.Equal("Tilaa", Scene.Get<translator_buy>().txtButtonSubscribeL.text);
+
+		PlayerPrefs.SetString("lictype", "personal");
+		globals.bBuyDelay = true;
+		Scene.Build();
+		Engine.Frame(0.02f);
+		Assert.True(globals.bStandalone);
+		Assert.Equal("Tilaa BREAK PRO omaan käyttöösi", Scene.Get<translator_buy>().txtBuyTermsL.text);
+		Assert.Equal("Odota", Scene.Get<translator_buy>().txtButtonSubscribeP.text);
+	}
+
+	[Fact]
+	public void FeedbackFormRelabelsItsDropdowns()
+	{
+		globals.iSettingsLanguage = 3;
+		Engine.Frame(0.02f);
+		Assert.Equal("Respons", Scene.Get<translator_feedback>().txtFeedback.text);
+		Assert.Equal("Låg", Scene.Get<EasyFeedback.PriorityDropdown>().options[0]);
+		Assert.Equal("Fel", Scene.Get<EasyFeedback.CategoryDropdown>().options[0]);
+	}
+
+	[Fact]
+	public void TooltipIsHiddenUntilShown()
+	{
+		Tooltip tip = Scene.Get<Tooltip>();
+		Engine.Frame(0.02f);
+		Assert.False(tip.gameObject.activeSelf);
+		tip.TooltipShow();
+		Assert.True(tip.gameObject.activeSelf);
+		tip.TooltipHide();
+		Assert.False(tip.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ToggleLooksFollowTheirToggles()
+	{
+		buttonTextChanger changer = Scene.Get<buttonTextChanger>();
+		subButtonChanger sub = Scene.Get<subButtonChanger>();
+		toggleHider hider = Scene.Get<toggleHider>();
+		Scene.Get<tglActivate>().SetSelected();
+		Assert.True(Scene.Get<tglActivate>().tglToggle.isOn);
+
+		foreach(bool bOn in new[] { true, false })
+		{
+			changer.GetComponent<Toggle>().isOn = bOn;
+			sub.toggle.isOn = bOn;
+			hider.tgl.isOn = bOn;
+			Engine.Frame(0.02f);
+			Assert.Equal(bOn ? 0 : 255, changer.txt.color.r);
+			Assert.Same(bOn ? sub.firstImage : sub.secondImage, sub.myButton.sprite);
+			Assert.Equal(bOn, hider.GetComponent<Image>().enabled);
+		}
+	}
+
+	[Fact]
+	public void ParserFallsBackToEnglishAndToTheKey()
+	{
+		globals.iSettingsLanguage = 7;
+		Assert.Equal("Help", parser.Txt("_HELP"));
+		Assert.Equal("_NO_SUCH_KEY", parser.Txt("_NO_SUCH_KEY"));
+	}
+
+	[Fact]
+	public void LicenceValidateGivesTheEndDateOrNone()
+	{
+		Assert.Equal(default(DateTime), globals.LicenceValidate("too short"));
+		Assert.Equal(default(DateTime), globals.LicenceValidate(new String('A', 30)));
+		Assert.Equal(new DateTime(2010, 1, 1), globals.LicenceValidate(new String('A', 20) + "20100101AA"));
+	}
+}

@@ -13,6 +13,10 @@ public class terms : MonoBehaviour
 	public int iServerResponsePrev = 0;
 	public UnityEngine.UI.Toggle tglAccept;
 	public UnityEngine.UI.InputField inputSettingsLic;
+	public UnityEngine.UI.InputField inputEmail;
+	public UnityEngine.UI.InputField inputPin;
+	public UnityEngine.UI.InputField inputEmailP;
+	public UnityEngine.UI.InputField inputPinP;
 
 	private String sEmailPrev = "";
 	private String sEmailPrevP = "";
@@ -42,9 +46,11 @@ public class terms : MonoBehaviour
 
 	public void ConfirmEmail()
 	{
+		StartCoroutine(ConfirmEmailTask(inputEmail.text));
 	}
 	public void ConfirmEmailP()
 	{
+		StartCoroutine(ConfirmEmailTask(inputEmailP.text));
 	}
 	IEnumerator ConfirmEmailTask(string sEmail)
 	{
@@ -73,9 +79,11 @@ public class terms : MonoBehaviour
 
 	public void ConfirmPin()
 	{
+		StartCoroutine(ConfirmPinTask(inputEmail.text, inputPin.text));
 	}
 	public void ConfirmPinP()
 	{
+		StartCoroutine(ConfirmPinTask(inputEmailP.text, inputPinP.text));
 	}
 	IEnumerator ConfirmPinTask(string sEmail, string sPin)
 	{

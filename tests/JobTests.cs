@@ -152,4 +152,93 @@ public class JobTests
 		Assert.Equal(default(DateTime), globals.LicenceValidate(new String('A', 30)));
 		Assert.Equal(new DateTime(2010, 1, 1), globals.LicenceValidate(new String('A', 20) + "20100101AA"));
 	}
+
+	[Fact]
+	public void AcceptTermsStoresTheRevisionAndAsksForTheLicence()
+	{
+		Server(true);
+		terms page = Scene.Get<terms>();
+		globals.sSettingsLicCode = "typed in settings";
+		Engine.Frame(0.02f);
+		page.AcceptTerms();
+		Engine.Frame(0.02f);
+		Assert.Equal(globals.iEulaRev, PlayerPrefs.GetInt("EulaRev"));
+		Assert.Equal("typed in settings", page.inputSettingsLic.text);
+		Assert.Equal(1, globals.iProgramState);
+
+		globals.bLicOk = true;
+		page.AcceptTerms();
+		Assert.Equal(2, globals.iProgramState);
+		page.Back();
+		Assert.Equal(0, globals.iProgramState);
+	}
+
+	[Fact]
+	public void LicenceRefreshTriesAgainEveryTenSecondsUntilAnswered()
+	{
+		Server(false);
+		terms page = Scene.Get<terms>();
+		Engine.Frame(0.02f);
+		page.UpdateLicense("");
+		Engine.Frame(0.02f);
+		Assert.StartsWith("Yhteyttä palvelimeen ei saatu", page.txtLicEndMessage.text);
+		Assert.Equal(0, globals.iProgramState);
+
+		Server(true);
+		Engine.Wait(9);
+		Assert.Equal(0, globals.iProgramState);
+		Engine.Wait(3);
+		Assert.Equal(1, globals.iProgramState);
+	}
+
+	[Fact]
+	public void EmailAndPinGoToTheServer()
+	{
+		Server(true);
+		terms page = Scene.Get<terms>();
+		page.inputEmail.text = "user@breakpro.example";
+		page.ConfirmEmail();
+		Engine.Frame(0.02f);
+		Assert.Equal("status:pinsent", page.sServerResponseMessage);
+		Assert.Equal(1, page.iServerResponse);
+
+		page.inputEmailP.text = "no address";
+		page.ConfirmEmailP();
+		Engine.Frame(0.02f);
+		Assert.Equal(3, page.iServerResponse);
+		Assert.Contains("400", page.sError);
+
+		foreach(Action confirm in new Action[] { page.ConfirmPin, page.ConfirmPinP })
+		{
+			page.sServerResponseMessage = "";
+			confirm();
+			Engine.Frame(0.02f);
+			Assert.Equal("status:refused", page.sServerResponseMessage);
+			Assert.Equal("", globals.sSettingsLicCode);
+		}
+	}
+
+	[Fact]
+	public void CompanyReportingIsRefreshedAndBringsTheDepartments()
+	{
+		Server(true);
+		PlayerPrefs.SetString("lictype", "company");
+		PlayerPrefs.SetString("Reporting", "from an earlier check");
+		globals.sSettingsLicCode = "DEMO-COMPANY-0000001";
+		Engine.Frame(0.02f);
+		Engine.Wait(21);
+		Assert.Equal("", PlayerPrefs.GetString("Reporting"));
+
+		foreach(var company in new[] { ("DEMO-COMPANY-0000001", "Sales,Production,Office"), ("OTHER-COMPANY-000002", "-") })
+		{
+			PlayerPrefs.SetString("lictype", "");
+			globals.sReporting = "reporting set";
+			globals.sSettingsLicCode = company.Item1;
+			Scene.Build();
+			Engine.Frame(0.02f);
+			Engine.Wait(21);
+			Assert.Equal(company.Item2, globals.sDepartments);
+			Assert.Equal(company.Item2, PlayerPrefs.GetString("Departments"));
+		}
+	}
 }

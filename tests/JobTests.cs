@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Microsoft.Win32;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -240,5 +241,40 @@ public class JobTests
 			Assert.Equal(company.Item2, globals.sDepartments);
 			Assert.Equal(company.Item2, PlayerPrefs.GetString("Departments"));
 		}
+	}
+
+	[Fact]
+	public void SubscribeHandsTheStoresAnswerToTerms()
+	{
+		Server(true);
+		terms page = Scene.Get<terms>();
+		Engine.Frame(0.02f);
+		Scene.Get<iap>().Subscribe();
+		Engine.Frame(0.02f);
+		Assert.False(globals.bBuyDelay);
+		Assert.Equal("", page.txtLicEndMessage.text);
+
+		page.goButtonBuy.SetActive(false);
+		Store.PayNext();
+		Scene.Get<iap>().Subscribe();
+		Assert.True(globals.bBuyDelay);
+		Engine.Frame(0.02f);
+		Assert.Equal("Tilaaminen epäonnistui. Yritä myöhemmin uudestaan(status:refused)", page.txtLicEndMessage.text);
+		Assert.True(page.goButtonBuy.activeSelf);
+		Assert.False(globals.bBuyDelay);
+	}
+
+	[Fact]
+	public void StoreAndPrivacyLinksOpenTheirAddresses()
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		Scene.Get<terms>().OrderClick();
+		Scene.Get<terms>().OpenPrivacyLink();
+		Console.SetOut(console);
+		Assert.Contains("OpenURL https://breakpro.example/fi/tilaa", output.ToString());
+		Assert.Contains("OpenURL https://breakpro.example/fi/tietosuoja", output.ToString());
+		Assert.Equal(11, globals.iProgramState);
 	}
 }

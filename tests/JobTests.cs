@@ -277,4 +277,68 @@ public class JobTests
 		Assert.Contains("OpenURL https://breakpro.example/fi/tietosuoja", output.ToString());
 		Assert.Equal(11, globals.iProgramState);
 	}
+
+	[Fact]
+	public void TimingStoresTheNextViewAndQuits()
+	{
+		PlayerPrefs.SetInt("NextView", 5);
+		Engine.Frame(0.02f);
+		Assert.Equal(0, PlayerPrefs.GetInt("NextView"));
+
+		globals.iNotificationDelay = 15;
+		Scene.Get<timing>().Delay();
+		Assert.InRange(PlayerPrefs.GetInt("NextView") - DateTimeOffset.UtcNow.ToUnixTimeSeconds(), 898, 900);
+		Assert.Equal(11, globals.iProgramState);
+
+		globals.iProgramState = 0;
+		Scene.Get<timing>().SkipNow();
+		Assert.Equal(11, globals.iProgramState);
+	}
+
+	[Fact]
+	public void ToastStartsTheLauncherOnceAMinuteWhileCounting()
+	{
+		String sLog = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "breaklauncher.log");
+		File.Delete(sLog);
+		globals.iSettingsLanguage = 2;
+		globals.iNotificationSound = 2;
+		globals.iNotifyCount = 2;
+		Engine.Frame(0.02f);
+		Engine.Wait(59);
+		Assert.Equal(1, globals.iNotifyCount);
+		Engine.Wait(121);
+		Assert.Equal(0, globals.iNotifyCount);
+		for(int i = 0; i < 50 && (!File.Exists(sLog) || File.ReadAllLines(sLog).Length < 2); i++)
+		{
+			Thread.Sleep(100);
+		}
+		Thread.Sleep(200);
+		Assert.Equal(new[] { "breaklauncher -notify 2 waves.wav", "breaklauncher -notify 2 waves.wav" }, File.ReadAllLines(sLog));
+	}
+
+	[Fact]
+	public void PkgLicReadsTheInstallersKeyOfThirtyCharacters()
+	{
+		const String sUser = @"HKEY_CURRENT_USER\SOFTWARE\BREAK PRO\BREAK PRO\";
+		const String sMachine = @"HKEY_LOCAL_MACHINE\SOFTWARE\WOW6432Node\BREAK PRO\BREAK PRO\";
+		terms page = Scene.Get<terms>();
+		try
+		{
+			Registry.SetValue(sUser, "regkey", "thirty characters of user text");
+			Registry.SetValue(sMachine, "regkey", "thirty characters machine text");
+			Assert.Equal("thirty characters of user text", page.GetPkgLic());
+			Registry.SetValue(sUser, "regkey", "shorter");
+			Assert.Equal("thirty characters machine text", page.GetPkgLic());
+			Registry.SetValue(sMachine, "regkey", "shorter too");
+			Assert.Equal("", page.GetPkgLic());
+			Registry.SetValue(sUser, "regkey", "thirty characters of user text");
+			Registry.SetValue(sUser, "pkgtype", "pkg_msi_user");
+			Assert.Equal("", page.GetPkgLic());
+		}
+		finally
+		{
+			Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\BREAK PRO", false);
+			Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\WOW6432Node\BREAK PRO", false);
+		}
+	}
 }

@@ -52,7 +52,6 @@ public static class Scene
 				}
 			}
 		}
-		Engine.Load(typeof(globals).Assembly);
 	}
 
 	// the public fields of the script itself, not of MonoBehaviour
@@ -131,6 +130,7 @@ public static class Program
 		Dictionary<String, String> statePrev = new Dictionary<String, String>();
 		String sLine = "";
 
+		Engine.Load(typeof(globals).Assembly);
 		Scene.Build();
 		while(null != sLine)
 		{

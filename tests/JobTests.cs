@@ -16,6 +16,12 @@ public class JobTests
 {
 	static String sServer;
 
+	// [RuntimeInitializeOnLoadMethod] methods run once, as the program loads
+	static JobTests()
+	{
+		Engine.Load(typeof(globals).Assembly);
+	}
+
 	// each test starts from a new scene, built as the start builds it, in Finnish with no licence
 	public JobTests()
 	{

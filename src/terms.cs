@@ -308,12 +308,10 @@ public class terms : MonoBehaviour
 	}
 	IEnumerator UpdateReportingDepartments()
 	{
-		String sLicTmp = "";
 		String sLic = "";
 		if(globals.sSettingsLicCode.Length >= 20)
 		{
-			sLicTmp = globals.sSettingsLicCode.Substring(0,20);
-			sLic = sLicTmp;
+			sLic = globals.sSettingsLicCode.Substring(0,20);
 			var getUrlDpt = "https://admin.reminder-service.example/public/departments.php?input=" + sLic;
 			UnityWebRequest wwwDpt = UnityWebRequest.Get(getUrlDpt);
 	        wwwDpt.timeout = 5;

@@ -36,12 +36,6 @@ public class translatorTerms : MonoBehaviour
 			txtAcceptP.text = parser.Txt("_I_HAVE_READ_THE_TERMS_OF_USE_AND_ACCEPT_THEM");
 			txtBackButton.text = parser.Txt("_BACK");
 
-			String sConfirmEmail = parser.Txt("_CONFIRM_EMAIL_ADDRESS");
-			String sEmail = parser.Txt("_EMAIL");
-
-			String sTermsOfUse = parser.Txt("_TERMS_OF_USE");
-			String sPrivacyPolicy = parser.Txt("_PRIVACY_POLICY");
-
 			if(true == globals.bBuyDelay)
 			{
 				parser.Txt("_WAIT");

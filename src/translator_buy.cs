@@ -28,7 +28,6 @@ public class translator_buy : MonoBehaviour
     {
     	String sBuyTerms = "";
     	String sButtonTerms = "";
-    	String sButtonSubscribe = "";
 		String sButtonPrivacy = "";
 
 		txtTitle.text = parser.Txt("_SUBSCRIBE");

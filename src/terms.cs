@@ -371,7 +371,7 @@ public class terms : MonoBehaviour
 
 						if("lic:" == sLicTmp.Substring(0,4))
 						{
-							var split = sLicTmp.Split(new string[] { ",", ",", },StringSplitOptions.None);
+							var split = sLicTmp.Split(new string[] { "," },StringSplitOptions.None);
 							if(split.Length == 3)
 							{
 								Debug.Log(split[2]);

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class translator_feedback : MonoBehaviour
 {
-	int iPrevlanguage = 0;
+	int iPrevLanguage = 0;
 	public Text txtFeedback;
 	public Text txtSummary;
 	public Text txtDetail;
@@ -20,9 +20,9 @@ public class translator_feedback : MonoBehaviour
 
 	void Update()
 	{
-		if(iPrevlanguage != globals.iSettingsLanguage)
+		if(iPrevLanguage != globals.iSettingsLanguage)
 		{
-			iPrevlanguage = globals.iSettingsLanguage;
+			iPrevLanguage = globals.iSettingsLanguage;
 
 			txtFeedback.text = parser.Txt("_FEEDBACK");
 

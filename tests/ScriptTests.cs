@@ -12,18 +12,18 @@ using Xunit;
 // the scripts share globals, PlayerPrefs and the scene
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class ScriptTests
 {
 	static String sServer;
 
 	// [RuntimeInitializeOnLoadMethod] methods run once, as the program loads
-	static JobTests()
+	static ScriptTests()
 	{
 		Engine.Load(typeof(globals).Assembly);
 	}
 
 	// each test starts from a new scene, built as the start builds it, in Finnish with no licence
-	public JobTests()
+	public ScriptTests()
 	{
 		globals.iSettingsLanguage = 1;
 		globals.iProgramState = 0;
